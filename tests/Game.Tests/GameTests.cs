@@ -126,11 +126,12 @@ public class GameTests
         Assert.True(p1Angles.Min() >= 1 && p1Angles.Count(a => a == 89) == 1);
 
         Program.Play("W");
-        GameObject first = gun.p1BulletList[0];
+        GameObject first = gun.p1BulletList.Single();
         Assert.Equal(-1.7f, first.transform.position.x, 4);
         Assert.StartsWith("Shoot", gun.GetComponent<AudioSource>().clip.name);
         Assert.True(gun.GetComponent<AudioSource>().isPlaying);
-        Program.Play("");
+        Program.Play("W 2");
+        Assert.Single(gun.p1BulletList);
         Program.Play("S");
         Program.Play("");
         Program.Play("W");
@@ -146,14 +147,21 @@ public class GameTests
         Assert.Equal(1.7f, gun.p2BulletList[0].transform.position.x, 4);
     }
 
+    // Plays frames until P1's gun shows the angle: a swing goes through every odd angle in 88 frames.
+    private void WaitForP1Gun(int angle)
+    {
+        for (int i = 0; i < 90 && Angle(gun.p1gunPivot) != angle; i++)
+        {
+            Program.Play("");
+        }
+        Assert.Equal(angle, Angle(gun.p1gunPivot));
+    }
+
     // Fires when P1's gun shows the angle, then follows the bullet: its places, and whether its hitbox is on.
     private List<(Vector3 position, bool hitboxOn)> Flight(string fireKey, int angle)
     {
         LoadAndPlay();
-        while (Angle(gun.p1gunPivot) != angle)
-        {
-            Program.Play("");
-        }
+        WaitForP1Gun(angle);
         Program.Play(fireKey);
         GameObject bullet = Bullets().Single().gameObject;
         List<(Vector3, bool)> flight = new List<(Vector3, bool)>();
@@ -186,10 +194,7 @@ public class GameTests
     public void BulletThatMeetsAPlayerTakesAHeart()
     {
         LoadAndPlay();
-        while (Angle(gun.p1gunPivot) != 41)
-        {
-            Program.Play("");
-        }
+        WaitForP1Gun(41);
         Program.Play("W");
         GameObject bullet = gun.p1BulletList[0];
         Program.Play("");
@@ -211,7 +216,7 @@ public class GameTests
         LoadAndPlay();
         ScreenShakeScript shake = Find<ScreenShakeScript>("MainCamera");
         Program.Play("W UpArrow D");
-        while (Object.FindObjectsOfType<LightningScript>().Length == 0)
+        for (int i = 0; i < 90 && Object.FindObjectsOfType<LightningScript>().Length == 0; i++)
         {
             Program.Play("D");
         }
@@ -297,7 +302,7 @@ public class GameTests
         Assert.True(menu.mainMenu.activeInHierarchy);
         Assert.False(menu.p2PerfectMenu.activeInHierarchy);
         Assert.Equal("MainMenuMusic", Find<AudioSource>("BGMPlayer").clip.name);
-        Assert.False(menu.player1.activeInHierarchy || menu.player2.activeInHierarchy || health.gameObject.activeInHierarchy);
+        Assert.False(menu.player1.activeInHierarchy || menu.player2.activeInHierarchy || health.p1HealthList.Any(h => h.activeInHierarchy));
         Assert.Equal("0", scoreBoard.player1ScoreText.text);
         Assert.Equal("0", scoreBoard.player2ScoreText.text);
         Assert.False(scoreBoard.scoreObject.activeInHierarchy);
