@@ -13,14 +13,20 @@ public class GameTests
     private HealthManagerScript health;
     private ScoreBoardScript scoreBoard;
 
-    // Loads the scene through the start, as the game does, and plays its keys until play begins.
-    private void LoadAndPlay()
+    // Loads the scene through the start, as the game does.
+    private void Load()
     {
         Program.LoadScene();
         menu = Find<MenuScript>("MenuManager");
         gun = Find<GunScript>("MainCamera");
         health = Find<HealthManagerScript>("HealthManager");
         scoreBoard = Find<ScoreBoardScript>("ScoreBoardManager");
+    }
+
+    // Loads the scene and plays its keys until play begins.
+    private void LoadAndPlay()
+    {
+        Load();
         Program.Play("Space");
         Program.Play("60");
     }
@@ -43,9 +49,7 @@ public class GameTests
     [Fact]
     public void MenusOpenAndCloseAndSpaceStartsPlayAndEscapeQuits()
     {
-        Program.LoadScene();
-        menu = Find<MenuScript>("MenuManager");
-        gun = Find<GunScript>("MainCamera");
+        Load();
         Program.Play("F1");
         Program.Play("Space");
         Assert.True(menu.helpMenu.activeInHierarchy);
@@ -108,8 +112,7 @@ public class GameTests
     [Fact]
     public void GunsSwingAndFireAtMostThreeBulletsEach()
     {
-        Program.LoadScene();
-        gun = Find<GunScript>("MainCamera");
+        Load();
         Program.Play("Space");
         Program.Play("W");
         Program.Play("59");
