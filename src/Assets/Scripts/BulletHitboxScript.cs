@@ -28,7 +28,7 @@ public class BulletHitboxScript : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.GetComponent<Collider2D>().tag == "Player1")
+        if (other.tag == "Player1")
         {
             healthManagerScript.P1Hurt();
             sparkManagerScript.SpawnSpark(transform.parent.position, transform.parent.gameObject.GetComponent<BulletScript>().isP1Bullet);
@@ -42,7 +42,7 @@ public class BulletHitboxScript : MonoBehaviour
             }
             Destroy(transform.parent.gameObject);
         }
-        else if (other.GetComponent<Collider2D>().tag == "Player2")
+        else if (other.tag == "Player2")
         {
             healthManagerScript.P2Hurt();
             sparkManagerScript.SpawnSpark(transform.parent.position, transform.parent.gameObject.GetComponent<BulletScript>().isP1Bullet);
@@ -56,7 +56,7 @@ public class BulletHitboxScript : MonoBehaviour
             }
             Destroy(transform.parent.gameObject);
         }
-        else if (other.GetComponent<Collider2D>().tag == "Bullet" && other.GetComponentInParent<BulletScript>().isP1Bullet != GetComponentInParent<BulletScript>().isP1Bullet)
+        else if (other.tag == "Bullet" && other.GetComponentInParent<BulletScript>().isP1Bullet != GetComponentInParent<BulletScript>().isP1Bullet)
         {
             if (GetComponentInParent<BulletScript>().isP1Bullet)
             {
